@@ -34,7 +34,8 @@ namespace RequiServer
         }
     }
 
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    // Mono's dispatcher sends a fault's own message only when exception details are included.
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class RequiService : IKAcRequiWCF
     {
         /// <summary>
