@@ -3,21 +3,16 @@ using Xunit;
 
 namespace KAcRequiBD.Tests
 {
-    [Collection("Server")]
-    public class LoginTests
+    public class LoginTests : ServerTest
     {
-        readonly Server server;
-
-        public LoginTests(Server server)
+        public LoginTests(Server server) : base(server)
         {
-            this.server = server;
         }
 
         [Fact]
         public void AnAcceptedLoginKeepsTheUserAndARejectedOneReturnsTheServiceError()
         {
-            KAcRequi requi = new KAcRequi();
-            requi.Set_Appserver("localhost", server.Port);
+            KAcRequi requi = Connected();
             object dataOut;
             string error;
             Assert.Equal(1, requi.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
@@ -25,8 +20,7 @@ namespace KAcRequiBD.Tests
             requi.Generic(DBNull.Value, out dataOut);
             Assert.Equal("ana", ((object[])dataOut)[0]);
 
-            KAcRequi rejected = new KAcRequi();
-            rejected.Set_Appserver("localhost", server.Port);
+            KAcRequi rejected = Connected();
             Assert.Equal(0, rejected.ProgramLogin(new object[] { "" }, out dataOut, out error));
             Assert.Equal("El codigo de usuario es obligatorio", error);
         }
