@@ -46,13 +46,13 @@ namespace KAcRequiBD
         /// <summary>
         /// Rebuilds the channel from the last address and port and logs in again with the last
         /// login input. Needs a prior Set_Appserver and ProgramLogin, because it reuses the values
-        /// they stored. A login result other than zero becomes a COMException carrying the service
-        /// error text.
+        /// they stored. A failed login (zero) becomes a COMException carrying the service error
+        /// text.
         /// </summary>
         private void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
-            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) != 0)
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 0)
                 throw new COMException(g_Txterror);
         }
 
@@ -335,8 +335,7 @@ namespace KAcRequiBD
         /// <returns>numerico > 0 si esta todo ok, numerico = 0 error.</returns>
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
-            // The return value comes straight from the service. InicializaServer treats any value
-            // other than zero as a failure, which is the reverse of the summary above.
+            // The return value comes straight from the service.
             try
             {
                 // Stored before the cast, so a failed cast still replaces the input used by later

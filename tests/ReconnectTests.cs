@@ -1,0 +1,69 @@
+using KAcRequiBD.ServiceReference;
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.ServiceModel;
+using Xunit;
+
+namespace KAcRequiBD.Tests
+{
+    public class ReconnectTests : ServerTest
+    {
+        public ReconnectTests(Server server) : base(server)
+        {
+        }
+
+        /// <summary>
+        /// A dropped channel: every call throws CommunicationException.
+        /// </summary>
+        class Dropped : RealProxy
+        {
+            public Dropped() : base(typeof(IKAcRequiWCF))
+            {
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                return new ReturnMessage(new CommunicationException("Canal caido"), (IMethodCallMessage)msg);
+            }
+        }
+
+        /// <summary>
+        /// Hands the bridge a dropped channel; its own channel is closed after the test.
+        /// </summary>
+        void Drop(KAcRequi requi)
+        {
+            FieldInfo com = typeof(KAcRequi).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance);
+            opened.Add((IClientChannel)com.GetValue(requi));
+            com.SetValue(requi, new Dropped().GetTransparentProxy());
+        }
+
+        [Fact]
+        public void AProviderCallOnADroppedChannelLogsInAgainAndReturnsTheRetriedResult()
+        {
+            KAcRequi requi = LoggedIn("ana");
+            object owner = null, parameters = null;
+            int errors, records;
+            requi.AS_ApplyUpdates("RECONEXION", "a\nb", 0, out errors, ref owner);
+            Drop(requi);
+            Assert.Equal("a\nb", requi.AS_GetRecords("RECONEXION", -1, out records, 0, "", ref parameters, ref owner));
+            object dataOut;
+            requi.Generic(DBNull.Value, out dataOut);
+            Assert.Equal("ana", ((object[])dataOut)[0]);
+        }
+
+        [Fact]
+        public void ARejectedLoginOnReconnectFailsWithTheServiceError()
+        {
+            KAcRequi requi = LoggedIn("ana");
+            object dataOut;
+            string error;
+            requi.ProgramLogin(new object[] { "" }, out dataOut, out error);
+            Drop(requi);
+            Assert.Equal("El codigo de usuario es obligatorio",
+                Assert.Throws<COMException>(() => requi.AS_GetProviderNames()).Message);
+        }
+    }
+}
