@@ -139,7 +139,7 @@ namespace RequiServer
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Serve("ProgramLogin", pDataIN);
+            Serve("ProgramLogin", (object)pDataIN);
             string code = pDataIN != null && pDataIN.Length > 0 ? Convert.ToString(pDataIN[0]) : "";
             if (code == "")
             {
