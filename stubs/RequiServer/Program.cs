@@ -56,10 +56,13 @@ namespace RequiServer
                 throw new FaultException("La sesion no ha ingresado (ProgramLogin)");
         }
 
+        /// <summary>
+        /// An argument in the call's line; a data packet's rows stay on that line, joined by \n.
+        /// </summary>
         static string Show(object value)
         {
             object[] items = value as object[];
-            return items == null ? Convert.ToString(value) : "{" + string.Join(", ", items.Select(Show)) + "}";
+            return items == null ? Convert.ToString(value).Replace("\n", "\\n") : "{" + string.Join(", ", items.Select(Show)) + "}";
         }
 
         /// <summary>
