@@ -322,7 +322,9 @@ namespace KAcRequiBD
             // Stored so InicializaServer can rebuild the channel after a dropped connection.
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel reference without closing the previous one.
+            // The previous channel, if any, is aborted before it is replaced.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = (new KactusDiscovery.ServiceWrapper<IKAcRequiWCF>(valueA, valueB)).Channel;
         }
 

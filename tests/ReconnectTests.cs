@@ -2,6 +2,7 @@ using KAcRequiBD.ServiceReference;
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.ServiceModel;
@@ -16,17 +17,30 @@ namespace KAcRequiBD.Tests
         }
 
         /// <summary>
-        /// A dropped channel: every call throws CommunicationException.
+        /// A dropped channel: every call but Abort throws CommunicationException.
         /// </summary>
-        class Dropped : RealProxy
+        class Dropped : RealProxy, IRemotingTypeInfo
         {
             public Dropped() : base(typeof(IKAcRequiWCF))
             {
             }
 
+            public string TypeName { get; set; }
+
+            /// <summary>
+            /// Like a real channel, it is also an IClientChannel.
+            /// </summary>
+            public bool CanCastTo(Type fromType, object o)
+            {
+                return true;
+            }
+
             public override IMessage Invoke(IMessage msg)
             {
-                return new ReturnMessage(new CommunicationException("Canal caido"), (IMethodCallMessage)msg);
+                IMethodCallMessage call = (IMethodCallMessage)msg;
+                if (call.MethodName == "Abort")
+                    return new ReturnMessage(null, null, 0, null, call);
+                return new ReturnMessage(new CommunicationException("Canal caido"), call);
             }
         }
 
