@@ -19,7 +19,7 @@ namespace KAcRequiBD
     [Guid("0E64C9B6-31B2-405C-9C9E-1FB656CC0A2A")]
     public interface IKAcRequi
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

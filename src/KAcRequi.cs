@@ -51,7 +51,7 @@ namespace KAcRequiBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 0)
                 throw new COMException(g_Txterror);
         }
@@ -63,8 +63,8 @@ namespace KAcRequiBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
         #region IAppServer Members
         /// <summary>
@@ -314,18 +314,18 @@ namespace KAcRequiBD
         /// <summary> 
         /// Set_Appserver asigna la url de conexion del appserver y el puerto en que se conectar‡ 
         /// </summary> 
-        /// <param name="valueA">url del appserver </param>  
-        /// <param name="valueB">puerto del appserver </param>  
+        /// <param name="host">url del appserver </param>  
+        /// <param name="port">puerto del appserver </param>  
         /// <returns>void</returns>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
             // Stored so InicializaServer can rebuild the channel after a dropped connection.
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // The previous channel, if any, is aborted before it is replaced.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = (new KactusDiscovery.ServiceWrapper<IKAcRequiWCF>(valueA, valueB)).Channel;
+            com = (new KactusDiscovery.ServiceWrapper<IKAcRequiWCF>(host, port)).Channel;
         }
 
         /// <summary> 

@@ -3,7 +3,7 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Abre el canal de sesion al servicio T sobre net.tcp, en net.tcp://valueA:valueB/NombreDeT.
+    /// Abre el canal de sesion al servicio T sobre net.tcp, en net.tcp://host:port/NombreDeT.
     /// </summary>
     public class ServiceWrapper<T>
     {
@@ -12,12 +12,12 @@ namespace KactusDiscovery
         /// </summary>
         public T Channel { get; private set; }
 
-        /// <param name="valueA">url del appserver</param>
-        /// <param name="valueB">puerto del appserver</param>
-        public ServiceWrapper(string valueA, string valueB)
+        /// <param name="host">url del appserver</param>
+        /// <param name="port">puerto del appserver</param>
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+                new EndpointAddress("net.tcp://" + host + ":" + port + "/" + typeof(T).Name));
             Channel = factory.CreateChannel();
         }
     }
