@@ -180,7 +180,7 @@ namespace KAcRequiBD
             }
             try
             {
-                return com.AS_DataRequest(ProviderName, (object[])Datas);
+                return com.AS_DataRequest(ProviderName, Datas);
             }
             catch (FaultException ex)
             {
@@ -190,7 +190,7 @@ namespace KAcRequiBD
             {
                 // Same single retry after a new login as the other provider calls.
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, (object[])Datas);
+                return com.AS_DataRequest(ProviderName, Datas);
             }
             catch (TimeoutException ex)
             {
@@ -529,8 +529,7 @@ namespace KAcRequiBD
             try
             {
                 object[] pArrData = (object[])pDataIN;
-                int ret = com.GenerarRMT(pArrData);
-                return ret;
+                return com.GenerarRMT(pArrData);
             }
             catch (FaultException ex)
             {
