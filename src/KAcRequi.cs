@@ -312,7 +312,7 @@ namespace KAcRequiBD
        
 
         /// <summary> 
-        /// Set_Appserver asigna la url de conexion del appserver y el puerto en que se conectar‡ 
+        /// Set_Appserver asigna la url de conexion del appserver y el puerto en que se conectará 
         /// </summary> 
         /// <param name="host">url del appserver </param>  
         /// <param name="port">puerto del appserver </param>  
